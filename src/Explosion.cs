@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class Explosion : MonoBehaviour{
+
+    AudioSource audSrc;
+
+    void Awake(){
+        this.audSrc = base.GetComponent<AudioSource>();
+    }
+
+    /// <summary>
+    /// The collider is only live for the first 0.3 s after spawning.
+    /// </summary>
+    void Start(){
+        Invoke("DestroyCollider",0.3f);
+    }
+
+    void Update(){
+        // Pitch follows time scale, so slow motion lowers the sound.
+        audSrc.pitch = Time.timeScale;
+    }
+
+    void DestroyCollider(){
+        base.GetComponent<SphereCollider>().enabled = false;
+    }
+}
