@@ -6,6 +6,8 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GameManager : MonoBehaviour{
 
+    public enum Difficulty { Easy = 0, Medium = 1, Hard = 2 }
+
     public int difficultyLevel_Current;
     public int difficultyLevel_Unlocked;
     public int difficultyLevel_LastSelected;

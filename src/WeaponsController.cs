@@ -76,6 +76,7 @@ public class WeaponsController : MonoBehaviour
 			// Firing checks the counters before they advance, and the HUD shows ammo after this
 			// frame's shots.
 			UseWeapons();
+			SwitchWeapons();
 			UpdateAmmoCounterDisplay();
 			UpdateRateOfFireTimers();
 		}
@@ -125,8 +126,8 @@ public class WeaponsController : MonoBehaviour
 				GameObject bullet = Instantiate(MGBullet, MGSpawnPosition.position + MGSpawnPosition.forward * 1f, MGSpawnPosition.rotation) as GameObject;
 
 				// Dividing by fixedDeltaTime makes this single Force call act like an impulse of
-				// launchForce. At 0.02 the force is multiplied by 50.
-				bullet.GetComponentInChildren<Rigidbody>().AddForce(MGSpawnPosition.forward * launchForce * (1f / Time.fixedDeltaTime));
+				// MGLaunchForce. At 0.02 the force is multiplied by 50.
+				bullet.GetComponentInChildren<Rigidbody>().AddForce(MGSpawnPosition.forward * MGLaunchForce * (1f / Time.fixedDeltaTime));
 
 
 				// Reduce the ammo count by 1.
