@@ -5,6 +5,6 @@ using UnityEngine;
 /// </summary>
 public class LocalNavMeshBuilder : MonoBehaviour{
 
-    // The size of the box, centred on this object.
-    public Vector3 m_Size = new Vector3(80.0f, 20.0f, 80.0f);
+    // The size of the box that the nav mesh covers, centred on this object.
+    public Vector3 m_Size;
 }

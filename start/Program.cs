@@ -17,7 +17,12 @@ public static class Program
         EngineLoop.Frame();
         Console.WriteLine($"menu: difficulties unlocked up to {gm.difficultyLevel_Unlocked}, last played {gm.difficultyLevel_LastSelected}, focus on {EventSystem.current.currentSelectedGameObject.name}");
 
-        int chosen = args.Length > 0 ? int.Parse(args[0]) : gm.difficultyLevel_LastSelected;
+        int chosen = gm.difficultyLevel_LastSelected;
+        if (args.Length > 0 && !(int.TryParse(args[0], out chosen) && chosen >= 0 && chosen <= 2))
+        {
+            Console.Error.WriteLine("usage: start [difficulty 0, 1 or 2]");
+            return 2;
+        }
         var button = GameObject.Find("Button_Diff" + chosen).GetComponent<Button>();
         Console.WriteLine($"clicking Button_Diff{chosen}{(button.interactable ? "" : " (locked: the click does nothing)")}, then Play");
         Click("Button_Diff" + chosen);

@@ -84,7 +84,6 @@ namespace UnityEngine
     {
         public Vector3 point, normal;
         public float distance;
-        public Collider collider;
     }
 
     public abstract class Collider : Behaviour
@@ -158,7 +157,7 @@ namespace UnityEngine
                 if (col.Intersect(ray, out var dist, out var normal) && dist <= maxDistance && (!found || dist < hitInfo.distance))
                 {
                     found = true;
-                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * dist, normal = normal, distance = dist, collider = col };
+                    hitInfo = new RaycastHit { point = ray.origin + ray.direction * dist, normal = normal, distance = dist };
                 }
             return found;
         }
