@@ -9,8 +9,6 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    static void Click(string buttonName) => GameObject.Find(buttonName).GetComponent<Button>().OnSubmit(null);
-
     public static int Main(string[] args)
     {
         var gm = GameScene.Build();
@@ -25,8 +23,8 @@ public static class Program
         }
         var button = GameObject.Find("Button_Diff" + chosen).GetComponent<Button>();
         Console.WriteLine($"clicking Button_Diff{chosen}{(button.interactable ? "" : " (locked: the click does nothing)")}, then Play");
-        Click("Button_Diff" + chosen);
-        Click("Button_Play");
+        GameScene.Click("Button_Diff" + chosen);
+        GameScene.Click("Button_Play");
         for (int frame = 0; frame < 180 && !EngineLoop.quitRequested; frame++)
             EngineLoop.Frame();
 

@@ -4,7 +4,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -28,13 +27,11 @@ public static class Game
     public static PlayerController Play(int difficulty = 0, int thumbsticks = 1)
     {
         Menu(2, 0, thumbsticks);
-        Click("Button_Diff" + difficulty);
-        Click("Button_Play");
+        GameScene.Click("Button_Diff" + difficulty);
+        GameScene.Click("Button_Play");
         Frames(2);
         return GameObject.Find("PlayerCharacter").GetComponent<PlayerController>();
     }
-
-    public static void Click(string button) => GameObject.Find(button).GetComponent<Button>().OnSubmit(null);
 
     /// <summary>Runs frames of 1/60 s; a script that throws fails the test.</summary>
     public static void Frames(int count)

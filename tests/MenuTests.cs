@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 using static Game;
+using static GameScene;
 
 public class MenuTests
 {
