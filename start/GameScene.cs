@@ -54,6 +54,8 @@ public static class GameScene
         ui.buttons = Child(ui.menuObject_Main, "buttons");
         ui.readmeBox = Child(ui.menuObject_Main, "readmeBox");
         ui.toggle_thumbStickControls = Add<Toggle>(ui.menuObject_Main, "toggle_thumbStickControls");
+        ui.toggle_thumbStickControls.isOn = true;
+        ui.toggle_thumbStickControls.onValueChanged.AddListener(isOn => ui.ToggleThumbstickButtonPrefs());
         ui.image_thumbStickControls = Add<Image>(ui.menuObject_Main, "image_thumbStickControls");
         ui.Button_Info_Back = Add<Button>(ui.menuObject_Info, "Button_Info_Back");
         ui.Button_Info_Back.onClick.AddListener(ui.GotoMainMenuScreen);
@@ -112,6 +114,7 @@ public static class GameScene
         pc.rayCheckOrigin.transform.localPosition = new Vector3(0, -1, 0);
         pc.groundCheckLayer = 1 << GroundLayer;
         pc.isGrounded = true;
+        pc.lockMouseCursor = true;
 
         var hud = Child(gameplay, "HUD");
         hud.SetActive(false);

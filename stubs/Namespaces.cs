@@ -46,7 +46,33 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool m_IsOn;
+
+        /// <summary>A new value raises onValueChanged with it, as the engine's toggle does.</summary>
+        public bool isOn
+        {
+            get => m_IsOn;
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        /// <summary>A click or submit flips the toggle: does nothing unless it is active and interactable.</summary>
+        public void OnSubmit(EventSystems.BaseEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) isOn = !isOn;
+        }
+
+        public class ToggleEvent
+        {
+            readonly List<Action<bool>> listeners = new List<Action<bool>>();
+            public void AddListener(Action<bool> call) => listeners.Add(call);
+            public void Invoke(bool value) => listeners.ForEach(l => l(value));
+        }
     }
 
     public class Slider : Selectable

@@ -24,9 +24,9 @@ public static class Game
         return gm;
     }
 
-    public static PlayerController Play(int difficulty = 0, int thumbsticks = 1)
+    public static PlayerController Play(int difficulty = 0)
     {
-        Menu(2, 0, thumbsticks);
+        Menu(2, 0);
         GameScene.Click("Button_Diff" + difficulty);
         GameScene.Click("Button_Play");
         Frames(2);

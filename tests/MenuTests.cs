@@ -45,21 +45,28 @@ public class MenuTests
     [Fact]
     public void ThumbstickSettingIsSavedAndTakenByThePlayer()
     {
-        var ui = Menu().UIControl;
-        ui.toggle_thumbStickControls.isOn = false;
-        ui.ToggleThumbstickButtonPrefs();
-        Assert.False(ui.image_thumbStickControls.enabled);
+        var ui = Menu(thumbsticks: 0).UIControl;
+        Assert.False(ui.toggle_thumbStickControls.isOn || ui.image_thumbStickControls.enabled);
+        ui.toggle_thumbStickControls.OnSubmit(null);
+        Assert.True(ui.toggle_thumbStickControls.isOn && ui.image_thumbStickControls.enabled);
+        PlayerPrefs.Reload();
+        Assert.Equal(1, PlayerPrefs.GetInt("useThumbstickButtons"));
+        ui.toggle_thumbStickControls.OnSubmit(null);
         PlayerPrefs.Reload();
         Assert.Equal(0, PlayerPrefs.GetInt("useThumbstickButtons"));
 
-        var player = Play(thumbsticks: 0);
-        Assert.False(player.useThumbstickButtons);
-        InControl.InputManager.ActiveDevice.LeftStickButton.SetValue(1);
+        Click("Button_Play");
+        Frames(2);
+        var player = GameObject.Find("PlayerCharacter").GetComponent<PlayerController>();
+        var pad = InControl.InputManager.ActiveDevice;
+        pad.LeftStickButton.SetValue(1);
+        pad.RightStickButton.SetValue(1);
         Frames(1);
-        Assert.False(player.isJumping);
-        InControl.InputManager.ActiveDevice.Action4.SetValue(1);
+        Assert.False(player.isJumping || player.bulletTimeActive);
+        pad.LeftBumper.SetValue(1);
+        pad.RightBumper.SetValue(1);
         Frames(1);
-        Assert.True(player.isJumping);
+        Assert.True(player.isJumping && player.bulletTimeActive);
     }
 
     [Fact]
@@ -92,6 +99,7 @@ public class MenuTests
     {
         var gm = Menu();
         Click("Button_Play");
+        Frames(5);
         Assert.True(gm.scene_Gameplay.activeSelf);
         Assert.False(gm.scene_Menu.activeSelf);
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
