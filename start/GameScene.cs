@@ -18,8 +18,8 @@ public static class GameScene
 
     public static T Add<T>(GameObject parent, string name) where T : Component, new() => Child(parent, name).AddComponent<T>();
 
-    /// <summary>Clicks a button as a pointer would: a locked or hidden one does nothing.</summary>
-    public static void Click(string button) => GameObject.Find(button).GetComponent<Button>().OnSubmit(null);
+    /// <summary>Clicks a button or toggle as a pointer would: a locked or hidden one does nothing.</summary>
+    public static void Click(string widget) => GameObject.Find(widget).GetComponent<Selectable>().OnSubmit(null);
 
     public static AudioClip[] Clips(string name) => new[] { new AudioClip(name) };
 

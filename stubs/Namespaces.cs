@@ -24,17 +24,21 @@ namespace UnityEngine.UI
         public void Select() => EventSystems.EventSystem.current.SetSelectedGameObject(gameObject);
 
         public void OnSelect(EventSystems.BaseEventData eventData) { }
+
+        /// <summary>A click or submit: does nothing unless the widget is active and interactable.</summary>
+        public void OnSubmit(EventSystems.BaseEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) Press();
+        }
+
+        protected virtual void Press() { }
     }
 
     public class Button : Selectable
     {
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-        /// <summary>A click or submit: does nothing unless the button is active and interactable.</summary>
-        public void OnSubmit(EventSystems.BaseEventData eventData)
-        {
-            if (isActiveAndEnabled && interactable) onClick.Invoke();
-        }
+        protected override void Press() => onClick.Invoke();
 
         public class ButtonClickedEvent
         {
@@ -61,11 +65,8 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>A click or submit flips the toggle: does nothing unless it is active and interactable.</summary>
-        public void OnSubmit(EventSystems.BaseEventData eventData)
-        {
-            if (isActiveAndEnabled && interactable) isOn = !isOn;
-        }
+        /// <summary>A click or submit flips the toggle.</summary>
+        protected override void Press() => isOn = !isOn;
 
         public class ToggleEvent
         {
