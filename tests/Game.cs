@@ -27,6 +27,12 @@ public static class Game
     public static PlayerController Play(int difficulty = 0)
     {
         Menu(2, 0);
+        return PressPlay(difficulty);
+    }
+
+    /// <summary>From the menu on screen, clicks the difficulty and Play, and runs the game's first frames.</summary>
+    public static PlayerController PressPlay(int difficulty = 0)
+    {
         GameScene.Click("Button_Diff" + difficulty);
         GameScene.Click("Button_Play");
         Frames(2);
@@ -44,6 +50,9 @@ public static class Game
 
     public static T Make<T>(string name = null, string tag = "Untagged") where T : Component, new() =>
         new GameObject(name ?? typeof(T).Name) { tag = tag }.AddComponent<T>();
+
+    public static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
+        Assert.True(Vector3.Distance(expected, actual) < tolerance, $"expected {expected}, got {actual}");
 
     public static string[] Played(Component c) => c.GetComponent<AudioSource>().played.Select(clip => clip?.name).ToArray();
 }

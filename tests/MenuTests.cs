@@ -47,17 +47,15 @@ public class MenuTests
     {
         var ui = Menu(thumbsticks: 0).UIControl;
         Assert.False(ui.toggle_thumbStickControls.isOn || ui.image_thumbStickControls.enabled);
-        ui.toggle_thumbStickControls.OnSubmit(null);
+        Click("toggle_thumbStickControls");
         Assert.True(ui.toggle_thumbStickControls.isOn && ui.image_thumbStickControls.enabled);
         PlayerPrefs.Reload();
         Assert.Equal(1, PlayerPrefs.GetInt("useThumbstickButtons"));
-        ui.toggle_thumbStickControls.OnSubmit(null);
+        Click("toggle_thumbStickControls");
         PlayerPrefs.Reload();
         Assert.Equal(0, PlayerPrefs.GetInt("useThumbstickButtons"));
 
-        Click("Button_Play");
-        Frames(2);
-        var player = GameObject.Find("PlayerCharacter").GetComponent<PlayerController>();
+        var player = PressPlay();
         var pad = InControl.InputManager.ActiveDevice;
         pad.LeftStickButton.SetValue(1);
         pad.RightStickButton.SetValue(1);

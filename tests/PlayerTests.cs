@@ -6,9 +6,6 @@ using static Game;
 
 public class PlayerTests
 {
-    static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
-        Assert.True(Vector3.Distance(expected, actual) < tolerance, $"expected {expected}, got {actual}");
-
     static Vector3 Moved(PlayerController player, string axis, int frames = 10)
     {
         var start = player.transform.position;

@@ -10,8 +10,6 @@ public class SceneScriptTests
 {
     public SceneScriptTests() => EngineLoop.Reset();
 
-    static bool Near(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 1e-3f;
-
     [Fact]
     public void RadioTowerBlinksBetweenItsIntensities()
     {
@@ -58,11 +56,11 @@ public class SceneScriptTests
         var rider = Make<BoxCollider>("Rider");
         rider.transform.position = new Vector3(10, 5, 0);
         Frames(10);
-        Assert.True(Near(new Vector3(10 + 2 * Mathf.Cos(1), Mathf.Sin(1), 0), platform.transform.position));
+        Near(new Vector3(10 + 2 * Mathf.Cos(1), Mathf.Sin(1), 0), platform.transform.position, 1e-3f);
         platform.SendMessage("OnTriggerEnter", rider);
         var offset = rider.transform.position - platform.transform.position;
         Frames(7);
-        Assert.True(Near(offset, rider.transform.position - platform.transform.position));
+        Near(offset, rider.transform.position - platform.transform.position, 1e-3f);
         platform.SendMessage("OnTriggerExit", rider);
         var left = rider.transform.position;
         Frames(7);
@@ -74,7 +72,7 @@ public class SceneScriptTests
         Frames(1);
         Assert.True(line.enabled);
         Assert.Equal(629, line.positionCount);
-        Assert.True(Near(new Vector3(10 + 2 * Mathf.Cos(2 * Mathf.PI * 0.01f), Mathf.Sin(2 * Mathf.PI * 0.01f), 0), line.GetPosition(0)));
+        Near(new Vector3(10 + 2 * Mathf.Cos(2 * Mathf.PI * 0.01f), Mathf.Sin(2 * Mathf.PI * 0.01f), 0), line.GetPosition(0), 1e-3f);
 
         (platform.drawEllipseInEditorXY, platform.drawEllipseInEditorXZ) = (true, true);
         platform.SendMessage("OnDrawGizmos");
