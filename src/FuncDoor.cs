@@ -122,10 +122,10 @@ public class FuncDoor : MonoBehaviour{
             // journeyTime 2 and 1 s elapsed gives 0.5. Once it passes 1 the door is ready again.
             fractionComplete = (Time.time - startTime) / journeyTime;
             if(doorIsOpen){
-                doorObject.transform.position = Vector3.Slerp(startPosition,targetPosition,fractionComplete);
+                doorObject.transform.position = Vector3.Lerp(startPosition,targetPosition,fractionComplete);
             }
             if(!doorIsOpen && canCloseDoor){
-                doorObject.transform.position = Vector3.Slerp(targetPosition,startPosition,fractionComplete);
+                doorObject.transform.position = Vector3.Lerp(targetPosition,startPosition,fractionComplete);
             }
             if(fractionComplete > 1){
                 readyToAnimate = true;

@@ -101,6 +101,10 @@ public class GizmoController : MonoBehaviour{
     }
 
     void OnDrawGizmos(){
+        // Outside play mode Start has not run, so the gizmos take the object's own position.
+        if(!Application.isPlaying){
+            startPos = transform.position;
+        }
         if(drawEllipseInEditorXY){
             Gizmos.color = Color.blue;
             Vector3 pos;

@@ -69,7 +69,7 @@ public class LevelEndZone : MonoBehaviour
         yield return new WaitForSeconds(delayTime);
         // Time scale is reset before loading so the next scene does not start slowed.
         Time.timeScale = 1.0f;
-        SceneManager.LoadScene("Level100-ProcGenMissions");
+        SceneManager.LoadScene(levelName);
     }
 	
 }

@@ -105,6 +105,8 @@ public class LevelGenerator : MonoBehaviour
     {
       RandomiseTowerDimensions();
     }
+    // Integer division: a 3x4 floor gives 100 / 12 = 8 percent added per room.
+    chancePerSegment = 100 / (floor_Rows * floor_Columns);
 
 
     GenerateLevel();
@@ -116,7 +118,7 @@ public class LevelGenerator : MonoBehaviour
   {
 
     // If the difficulty matches none of these branches, the inspector sizes stay and only the
-    // floor count and chance are recomputed.
+    // floor count is recomputed.
     if (gm.difficultyLevel_Current == (int)GameManager.Difficulty.Easy)
     {
       // Random.Range with ints excludes the max, so rows_max_diff0 itself is never picked.
@@ -143,8 +145,6 @@ public class LevelGenerator : MonoBehaviour
     // Integer division drops the remainder, so fewer rooms than totalDesiredRooms may be built.
     // Example: 40 rooms on a 3x4 floor gives 40 / 12 = 3 floors, 36 rooms.
     numFloorsToBuild = totalDesiredRooms / (floor_Rows * floor_Columns);
-    // Also integer division: a 3x4 floor gives 100 / 12 = 8 percent added per room.
-    chancePerSegment = 100 / (floor_Rows * floor_Columns);
   }
 
 

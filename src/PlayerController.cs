@@ -767,8 +767,8 @@ public class PlayerController : MonoBehaviour
             // Like gravity, this gives an impulse of jetboostForce × timeScale per physics step.
             rb.AddRelativeForce(0, jetboostForce * (1 / Time.fixedDeltaTime) * Time.timeScale, 0);
 
-            // At normal speed this drains 12 × 0.02 = 0.24 per step, or 12 per second.
-            Energy -= EnergyConsumptionRate_JetBoost * Time.fixedDeltaTime * Time.timeScale;
+            // At normal speed this drains 12 × 0.02 = 0.24 per step, or 12 per second of game time.
+            Energy -= EnergyConsumptionRate_JetBoost * Time.fixedDeltaTime;
 
 
             // Sound and particles ramp per physics step: volume rises 0.06 to 0.7 and falls 0.04

@@ -60,20 +60,7 @@ namespace UnityEngine
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
-        /// <summary>As the engine's: the direction turned by angle, the length interpolated, t clamped to 0..1.</summary>
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float la = a.magnitude, lb = b.magnitude;
-            if (la < 1e-5f || lb < 1e-5f) return a + (b - a) * t;
-            Vector3 da = a / la, db = b / lb;
-            float angle = (float)Math.Acos(Mathf.Clamp(Dot(da, db), -1f, 1f));
-            float sin = (float)Math.Sin(angle);
-            Vector3 dir = sin < 1e-5f
-                ? (da + (db - da) * t).normalized
-                : da * ((float)Math.Sin((1 - t) * angle) / sin) + db * ((float)Math.Sin(t * angle) / sin);
-            return dir * (la + (lb - la) * t);
-        }
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }

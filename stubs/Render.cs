@@ -134,9 +134,7 @@ namespace UnityEngine
 
         public void Apply() { }
 
-        /// <summary>Coordinates outside the texture wrap round, as the engine's default repeat mode does.</summary>
-        public Color GetPixel(int x, int y) => pixels[Wrap(y, height) * width + Wrap(x, width)];
-        static int Wrap(int v, int size) => ((v % size) + size) % size;
+        public Color GetPixel(int x, int y) => pixels[y * width + x];
         public Color[] GetPixels() => (Color[])pixels.Clone();
     }
 

@@ -214,6 +214,14 @@ public class PlayerTests
         Assert.True(player.audSrc_Jetpack.volume > 0.3f);
         Assert.Equal(30, player.particles_Jetpack.emissionRate);
 
+        player.transform.position = new Vector3(8, 200, 8);
+        PressSlowMo();
+        Seconds(0.35f);
+        var (energy, time) = (player.Energy, Time.time);
+        Frames(60);
+        // Per second of game time: slow motion 12 and jetpack 12 drained, 3 recharged.
+        Assert.Equal(21 * (Time.time - time), energy - player.Energy, 0.1f);
+
         Input.SetKey(KeyCode.Space, false);
         body.velocity = Vector3.zero;
         player.transform.position = new Vector3(8, 1.2f, 8);

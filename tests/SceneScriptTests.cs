@@ -78,6 +78,13 @@ public class SceneScriptTests
         platform.SendMessage("OnDrawGizmos");
         Assert.Equal(81, Gizmos.lines.Count);
         Assert.Equal(78, Gizmos.lines.Count(l => l.color.Equals(Color.blue)));
+
+        Application.isPlaying = false;
+        var placed = Make<GizmoController>();
+        placed.transform.position = new Vector3(0, 0, 30);
+        Gizmos.lines.Clear();
+        placed.SendMessage("OnDrawGizmos");
+        Assert.Equal(new Vector3(0, -1, 30), Gizmos.lines[0].from);
     }
 
     [Fact]

@@ -41,6 +41,10 @@ public class TowerTests
 
         Play(0);
         Assert.Equal(tower, Tower());
+
+        Menu(2, 0).scene_Gameplay.transform.GetChild(0).GetComponent<LevelGenerator>().useFixedTowerSize = true;
+        PressPlay(0);
+        Assert.Contains(Tower(), p => p.name == "Room_JoinedBelow");
     }
 
     [Fact]

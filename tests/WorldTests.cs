@@ -35,6 +35,7 @@ public class WorldTests
         Assert.Equal(new[] { "door" }, Played(door));
         Seconds(1);
         Assert.InRange(panel.position.y, 0.5f, 2.5f);
+        Assert.Equal((20f, 20f), (panel.position.x, panel.position.z));
         Seconds(1.1f);
         Assert.Equal(new Vector3(20, 3, 20), panel.position);
         Seconds(2);
@@ -95,6 +96,7 @@ public class WorldTests
             ui.AddComponent<AudioSource>().enabled = false;
         }
         var zone = Make<LevelEndZone>("LevelEnd");
+        zone.nextLevelName = "Level2";
         zone.audSrc_Hum = zone.gameObject.AddComponent<AudioSource>();
         zone.audSrc_Signal = GameScene.Add<AudioSource>(zone.gameObject, "Signal");
         zone.towerLight = GameScene.Add<RadioTower>(zone.gameObject, "Tower");
@@ -129,7 +131,7 @@ public class WorldTests
         Seconds(6.9f);
         Assert.Equal("", SceneManager.GetActiveScene().name);
         Seconds(0.2f);
-        Assert.Equal("Level100-ProcGenMissions", SceneManager.GetActiveScene().name);
+        Assert.Equal("Level2", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
