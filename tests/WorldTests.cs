@@ -165,7 +165,7 @@ public class WorldTests
         Frames(1);
         Assert.Equal(new Vector3(8, 1.6f, 13), gun.leftPortal.transform.position);
         Assert.Equal(new Vector3(8, 1.6f, 15), gun.rightPortal.transform.position);
-        Assert.True(Vector3.Distance(new Vector3(0, 0, -1), gun.leftPortal.transform.forward) < 1e-4f);
+        Near(new Vector3(0, 0, -1), gun.leftPortal.transform.forward, 1e-4f);
 
         var portal = Make<PortalTeleport>("PortalA");
         portal.transform.position = new Vector3(4, 1.6f, 4);
@@ -178,7 +178,7 @@ public class WorldTests
         Frames(2);
         Assert.Equal(45f, otherCamera.transform.localEulerAngles.y, 2);
         portal.SendMessage("OnTriggerEnter", PlayerCollider);
-        Assert.True(Vector3.Distance(new Vector3(53, 1, 50), player.transform.position) < 1e-4f);
+        Near(new Vector3(53, 1, 50), player.transform.position, 1e-4f);
         Assert.Equal("teleport", Played(player).Last());
     }
 }
