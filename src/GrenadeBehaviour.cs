@@ -34,7 +34,7 @@ public class GrenadeBehaviour : MonoBehaviour{
     void Explode(){
         if(!hasImpacted){
             hasImpacted = true;
-            GameObject ex = Instantiate(explosion,transform.position,Quaternion.identity) as GameObject;
+            GameObject ex = Instantiate(explosion,transform.position,Quaternion.identity);
             Destroy(ex,3.0f);
             // The grenade is hidden but kept for 2 s so existing trail particles can fade. Zero
             // emission only stops new ones.

@@ -123,7 +123,7 @@ public class WeaponsController : MonoBehaviour
 			// second, and never more than one per frame.
 			if(MG_rateOfFire_Counter > MG_rateOfFire && ammo_MGBullets > 0)
 			{
-				GameObject bullet = Instantiate(MGBullet, MGSpawnPosition.position + MGSpawnPosition.forward * 1f, MGSpawnPosition.rotation) as GameObject;
+				GameObject bullet = Instantiate(MGBullet, MGSpawnPosition.position + MGSpawnPosition.forward * 1f, MGSpawnPosition.rotation);
 
 				// Dividing by fixedDeltaTime makes this single Force call act like an impulse of
 				// MGLaunchForce. At 0.02 the force is multiplied by 50.
@@ -150,7 +150,7 @@ public class WeaponsController : MonoBehaviour
 			{
 
 				// Instantiate a clone of the grenade, so that we can modify it.
-				GameObject grenadeClone = Instantiate(grenade, grenadeSpawnPosition.position + grenadeSpawnPosition.forward * 1.5f, grenadeSpawnPosition.rotation) as GameObject;
+				GameObject grenadeClone = Instantiate(grenade, grenadeSpawnPosition.position + grenadeSpawnPosition.forward * 1.5f, grenadeSpawnPosition.rotation);
 
 				// Apply a force to the axis defined
 				grenadeClone.GetComponentInChildren<Rigidbody>().AddForce(grenadeSpawnPosition.forward * launchForce * (1f / Time.fixedDeltaTime));
