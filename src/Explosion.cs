@@ -5,7 +5,7 @@ public class Explosion : MonoBehaviour{
     AudioSource audSrc;
 
     void Awake(){
-        this.audSrc = base.GetComponent<AudioSource>();
+        audSrc = GetComponent<AudioSource>();
     }
 
     /// <summary>
@@ -21,6 +21,6 @@ public class Explosion : MonoBehaviour{
     }
 
     void DestroyCollider(){
-        base.GetComponent<SphereCollider>().enabled = false;
+        GetComponent<SphereCollider>().enabled = false;
     }
 }

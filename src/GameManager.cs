@@ -48,7 +48,7 @@ public class GameManager : MonoBehaviour{
     /// PlayerPrefs defaults to thumbstick buttons on and difficulty 0 on first launch.
     /// </summary>
     public void UpdateMenuState(){
-        useThumbstickButtons = PlayerPrefs.GetInt("useThumbstickButtons",1) == 1 ? true : false;
+        useThumbstickButtons = PlayerPrefs.GetInt("useThumbstickButtons",1) == 1;
         UIControl.toggle_thumbStickControls.isOn = useThumbstickButtons;
         // "diffUnlocked" is the same key LevelEndZone writes when a difficulty is beaten.
         difficultyLevel_Unlocked = PlayerPrefs.GetInt("diffUnlocked",0);

@@ -32,8 +32,7 @@ public class LightMeter : MonoBehaviour
 		// The camera's render texture is read into a 2x2 texture; the pixel summed into the meter
 		// is scaled by LightIntensityMultiplier, giving 0 to 3 times it.
 		Color col = renderTex2D.GetPixel(1, 1);
-		float temp = (col.r + col.g + col.b) * LightIntensityMultiplier;
-		lightMeterOutput = temp;
+		lightMeterOutput = (col.r + col.g + col.b) * LightIntensityMultiplier;
 	}
 
 
