@@ -178,16 +178,16 @@ public class LevelGenerator : MonoBehaviour
           {
 
             //Instance starter room here.
-            GameObject go1 = Instantiate(rooms_Starter[Random.Range(0, rooms_Starter.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-            go1.transform.parent = LevelObjectsFolder.transform;
+            GameObject starterRoom = Instantiate(rooms_Starter[Random.Range(0, rooms_Starter.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+            starterRoom.transform.parent = LevelObjectsFolder.transform;
             starterRoomPlaced = true;
             roomsBuilt++;
           }
           else if (floor_current == numFloorsToBuild - 1 && !goalRoomPlaced)
           {
             //Instance final floor rooms (with goal) here.
-            GameObject go2 = Instantiate(goalRooms[Random.Range(0, goalRooms.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-            go2.transform.parent = LevelObjectsFolder.transform;
+            GameObject goalRoom = Instantiate(goalRooms[Random.Range(0, goalRooms.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+            goalRoom.transform.parent = LevelObjectsFolder.transform;
             goalRoomPlaced = true;
             roomsBuilt++;
           }
@@ -229,8 +229,8 @@ public class LevelGenerator : MonoBehaviour
             if (floor_current > 0 && joinedToBelow_Done < joinedToBelow_Quota && Random.Range(0, 100) < chanceOfJoinerRoom)
             {
               //Instance joinedToBelow_Done room here.
-              GameObject go3 = Instantiate(rooms_JoinedBelow[Random.Range(0, rooms_JoinedBelow.Length)], new Vector3(xPosOffset + (rows * 16), floor_current * roomHeight, zPosOffset + (cols * 16)), Quaternion.Euler(newRotation));
-              go3.transform.parent = LevelObjectsFolder.transform;
+              GameObject joinedBelowRoom = Instantiate(rooms_JoinedBelow[Random.Range(0, rooms_JoinedBelow.Length)], new Vector3(xPosOffset + (rows * 16), floor_current * roomHeight, zPosOffset + (cols * 16)), Quaternion.Euler(newRotation));
+              joinedBelowRoom.transform.parent = LevelObjectsFolder.transform;
               joinedToBelow_Done++;
               // Resetting after a joiner is placed makes the next joiner on the same floor start
               // again from zero chance.
@@ -239,8 +239,8 @@ public class LevelGenerator : MonoBehaviour
             else
             {
               //Instance normal room here.
-              GameObject go4 = Instantiate(rooms_Normal[Random.Range(0, rooms_Normal.Length)], new Vector3(xPosOffset + (rows * 16), floor_current * roomHeight, zPosOffset + (cols * 16)), Quaternion.Euler(newRotation));
-              go4.transform.parent = LevelObjectsFolder.transform;
+              GameObject normalRoom = Instantiate(rooms_Normal[Random.Range(0, rooms_Normal.Length)], new Vector3(xPosOffset + (rows * 16), floor_current * roomHeight, zPosOffset + (cols * 16)), Quaternion.Euler(newRotation));
+              normalRoom.transform.parent = LevelObjectsFolder.transform;
 
             }
 
@@ -260,31 +260,31 @@ public class LevelGenerator : MonoBehaviour
             if (rows == 0)
             {
               //Instance West walls.
-              GameObject go5 = Instantiate(walls_West[Random.Range(0, walls_West.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-              go5.transform.parent = LevelObjectsFolder.transform;
+              GameObject westWall = Instantiate(walls_West[Random.Range(0, walls_West.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+              westWall.transform.parent = LevelObjectsFolder.transform;
             }
 
             if (rows == floor_Rows - 1)
             {
               //Instance East walls.
-              GameObject go6 = Instantiate(walls_East[Random.Range(0, walls_East.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-              go6.transform.parent = LevelObjectsFolder.transform;
+              GameObject eastWall = Instantiate(walls_East[Random.Range(0, walls_East.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+              eastWall.transform.parent = LevelObjectsFolder.transform;
             }
 
 
             if (cols == floor_Columns - 1)
             {
               //Instance North walls.
-              GameObject go7 = Instantiate(walls_North[Random.Range(0, walls_North.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-              go7.transform.parent = LevelObjectsFolder.transform;
+              GameObject northWall = Instantiate(walls_North[Random.Range(0, walls_North.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+              northWall.transform.parent = LevelObjectsFolder.transform;
             }
 
 
             if (cols == 0)
             {
               //Instance South walls.
-              GameObject go8 = Instantiate(walls_South[Random.Range(0, walls_South.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-              go8.transform.parent = LevelObjectsFolder.transform;
+              GameObject southWall = Instantiate(walls_South[Random.Range(0, walls_South.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+              southWall.transform.parent = LevelObjectsFolder.transform;
             }
 
 
@@ -297,31 +297,31 @@ public class LevelGenerator : MonoBehaviour
             if (rows == 0)
             {
               //Instance West walls.
-              GameObject go9 = Instantiate(walls_Fences_West[Random.Range(0, walls_Fences_West.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-              go9.transform.parent = LevelObjectsFolder.transform;
+              GameObject westFence = Instantiate(walls_Fences_West[Random.Range(0, walls_Fences_West.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+              westFence.transform.parent = LevelObjectsFolder.transform;
             }
 
             if (rows == floor_Rows - 1)
             {
               //Instance East walls.
-              GameObject go10 = Instantiate(walls_Fences_East[Random.Range(0, walls_Fences_East.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-              go10.transform.parent = LevelObjectsFolder.transform;
+              GameObject eastFence = Instantiate(walls_Fences_East[Random.Range(0, walls_Fences_East.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+              eastFence.transform.parent = LevelObjectsFolder.transform;
             }
 
 
             if (cols == floor_Columns - 1)
             {
               //Instance North walls.
-              GameObject go11 = Instantiate(walls_Fences_North[Random.Range(0, walls_Fences_North.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-              go11.transform.parent = LevelObjectsFolder.transform;
+              GameObject northFence = Instantiate(walls_Fences_North[Random.Range(0, walls_Fences_North.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+              northFence.transform.parent = LevelObjectsFolder.transform;
             }
 
 
             if (cols == 0)
             {
               //Instance South walls.
-              GameObject go12 = Instantiate(walls_Fences_South[Random.Range(0, walls_Fences_South.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
-              go12.transform.parent = LevelObjectsFolder.transform;
+              GameObject southFence = Instantiate(walls_Fences_South[Random.Range(0, walls_Fences_South.Length)], new Vector3(rows * 16, floor_current * roomHeight, cols * 16), Quaternion.identity);
+              southFence.transform.parent = LevelObjectsFolder.transform;
             }
 
 
@@ -366,12 +366,12 @@ public class LevelGenerator : MonoBehaviour
 
     // The builder is set up from the tower size; padding adds margin on each axis. Example: 2 rows
     // of width 16 plus padding 2 gives 34 in x.
-    GameObject go13 = new GameObject();
-    go13.name = "NavAreaObject";
-    go13.transform.parent = NavMeshFolder.transform;
+    GameObject navAreaObject = new GameObject();
+    navAreaObject.name = "NavAreaObject";
+    navAreaObject.transform.parent = NavMeshFolder.transform;
 
-    go13.gameObject.AddComponent<LocalNavMeshBuilder>();
-    LocalNavMeshBuilder lnmb = go13.GetComponent<LocalNavMeshBuilder>();
+    navAreaObject.AddComponent<LocalNavMeshBuilder>();
+    LocalNavMeshBuilder lnmb = navAreaObject.GetComponent<LocalNavMeshBuilder>();
 
 
     lnmb.m_Size.x = (roomWidth * floor_Rows) + navAreaPadding;

@@ -41,10 +41,10 @@ namespace TMPro.Examples
 				}
 				else
 				{
-					GameObject go1 = new GameObject();
-					go1.transform.position = new Vector3(0, 0, 0);
+					GameObject go = new GameObject();
+					go.transform.position = new Vector3(0, 0, 0);
 
-					TextMesh textMesh = go1.AddComponent<TextMesh>();
+					TextMesh textMesh = go.AddComponent<TextMesh>();
 					// Give the renderer the font's own material so it samples that font's glyph
 					// texture.
 					textMesh.GetComponent<Renderer>().sharedMaterial = TheFont.material;
