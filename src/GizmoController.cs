@@ -108,12 +108,12 @@ public class GizmoController : MonoBehaviour{
         if(drawEllipseInEditorXY){
             Gizmos.color = Color.blue;
             Vector3 pos;
-            Vector3 newPos = transform.position;
+            Vector3 lastPos = transform.position;
 
             float theta = 0f;
 
             // The step is 0.05 of a turn, so 40 points go round twice. Only 39 lines are drawn,
-            // since the first point only seeds newPos.
+            // since the first point only seeds lastPos.
             int size = 40;
             float incValue = 0.05f;
             
@@ -127,16 +127,16 @@ public class GizmoController : MonoBehaviour{
                 pos = new Vector3(x, y, startPos.z);
                 
                 if(i > 0){
-                    Gizmos.DrawLine(newPos,pos);
+                    Gizmos.DrawLine(lastPos,pos);
                 }
-                newPos = pos;
+                lastPos = pos;
             }
         }
 
         if(drawEllipseInEditorXZ){
             Gizmos.color = Color.blue;
             Vector3 pos;
-            Vector3 newPos = transform.position;
+            Vector3 lastPos = transform.position;
 
             float theta = 0f;
 
@@ -152,9 +152,9 @@ public class GizmoController : MonoBehaviour{
                 pos = new Vector3(x, startPos.y, z);
                 
                 if(i > 0){
-                    Gizmos.DrawLine(newPos,pos);
+                    Gizmos.DrawLine(lastPos,pos);
                 }
-                newPos = pos;
+                lastPos = pos;
             }
         }
 
